@@ -231,6 +231,9 @@ public class GameManager : MonoBehaviour
 		{
 			obstMngr.bossAttack = true;
 		}
+
+		int level = AchievementManagerV2.Instance.level;
+		obstMngr.bossLevel = level == 5 || level == 10 || level == 15 || level == 20 || level == 30;
 	}
 
 	/// <summary>
@@ -724,8 +727,7 @@ public class GameManager : MonoBehaviour
 
 	public void LoadSave()
 	{
-		// An existing file has every tag loaded; a new file gets defaults for a subset of tags
-		// only.
+		// An existing file has every tag loaded; a new file gets every tag at its default.
 		if (ES2.Exists ("savefile.txt"))
 		{
 			// Tags such as SaveRev, FirstRun and Rater must already exist in the file whenever it
@@ -762,6 +764,17 @@ public class GameManager : MonoBehaviour
 			ES2.Save (mountName, "savefile.txt?tag=CurrentMount");
 
 			// tag - : characters : that must match your tag name.
+
+			// A new save is a first run, and every tag read later must exist.
+			firstRun = true;
+			ES2.Save (saveRev, "savefile.txt?tag=SaveRev");
+			ES2.Save (firstRun, "savefile.txt?tag=FirstRun");
+			ES2.Save (globalDistanceCounter, "savefile.txt?tag=GlobalDistanceCounter");
+			ES2.Save (globalFlyCounter, "savefile.txt?tag=GlobalFlyCounter");
+			ES2.Save (pauseLeft, "savefile.txt?tag=PauseLeft");
+			ES2.Save (raterDone, "savefile.txt?tag=Rater");
+			ES2.Save (icloud, "savefile.txt?tag=Icloud");
+			ES2.Save (bossAttack, "savefile.txt?tag=BossAttack");
 		}
 	}
 
@@ -964,7 +977,7 @@ public class GameManager : MonoBehaviour
 	public void SaveFlyCounter(int fc)
 	{
 		globalFlyCounter += fc;
-		ES2.Save (globalFlyCounter, "savefile.txt?tag=Flycounter");
+		ES2.Save (globalFlyCounter, "savefile.txt?tag=GlobalFlyCounter");
 	}
 
 	void PausePosition()

@@ -22,5 +22,6 @@ public class GetRotation : MonoBehaviour {
 		Vector3 targetRotation = this.transform.rotation.eulerAngles;
 		
 		targetRotation = new Vector3 (x, y, z);
+		this.transform.rotation = Quaternion.Euler (targetRotation);
 	}
 }

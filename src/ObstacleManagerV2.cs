@@ -504,10 +504,9 @@ public class ObstacleManagerV2 : MonoBehaviour
     }
 
     /// <summary>
-    /// Starts at 4, so the first BossAttack call gives 5 (Alien) and the next reaches 6 and ends
-    /// the game; cases 1 to 4 run only if this start value is lowered.
+    /// Starts at 0, so the calls run the bosses 1 to 5 in order and the sixth ends the game.
     /// </summary>
-    int bossAttackCounter = 4;
+    int bossAttackCounter = 0;
     private bool bossAttackSpawned;
   
     /// <summary>

@@ -41,7 +41,7 @@ public class Pelican : MonoBehaviour
     Vector3 force;
     Rigidbody playerRb;
     float forceY;
-    public Floater floaterScript;
+    public Archimede floaterScript;
     public Transform rootTransform;
     private int soundClipLenght;
 
@@ -87,8 +87,7 @@ public class Pelican : MonoBehaviour
         }
     }
     /// <summary>
-    /// Resets the pelican for reuse from the pool; hasTouched, elapsedTime and speed are not reset
-    /// here, so a reused pelican continues from its old flight progress.
+    /// Resets the pelican for reuse from the pool; hasTouched is not reset here.
     /// </summary>
     void OnEnable()
     {
@@ -108,6 +107,8 @@ public class Pelican : MonoBehaviour
             foamFx.SetActive(false);
             journey = Random.Range(1.0f, 2.7f);
             desiredSpeed = Random.Range(26, 37);
+            elapsedTime = 0;
+            speed = 0;
             pelicanController.SetBool("Fly", false);
             hasJumped = false;
             foreach (Rigidbody body in rb)

@@ -36,7 +36,7 @@ public class TextureVariation : MonoBehaviour {
 		}
 	}
 
-	void Awake () {
+	void OnEnable () {
 		if (init == true) {
 			int textureRand = Random.Range (0,textureVarLength);
 			if (textureVar.Length > 0) {

@@ -213,9 +213,9 @@ public class TimeOfDay : MonoBehaviour
 		}
 		InvokeRepeating("TOD", 0.1f, 0.11f);
 		cameraScript = mainCamera.GetComponent<CameraScript>();
-		// A saved phase is restored only when a best score already exists. Otherwise the cycle
-		// starts at 0 degrees.
-		if (ES2.Exists("savefile.txt?tag=Bestscore"))
+		// A saved phase is restored when the save holds one. Otherwise the cycle starts at 0
+		// degrees.
+		if (ES2.Exists("savefile.txt?tag=tod"))
 		{
 			float num = ES2.Load<float>("savefile.txt?tag=tod");
 			// Each branch snaps tOD to the start of the saved segment, so progress inside a
