@@ -113,20 +113,10 @@ namespace UnityEngine
 			textures[Shader.PropertyToID(name)] = value;
 		}
 
-		public void SetTexture(int nameID, Texture value)
-		{
-			textures[nameID] = value;
-		}
-
 		public Texture GetTexture(string name)
 		{
-			return GetTexture(Shader.PropertyToID(name));
-		}
-
-		public Texture GetTexture(int nameID)
-		{
 			Texture value;
-			textures.TryGetValue(nameID, out value);
+			textures.TryGetValue(Shader.PropertyToID(name), out value);
 			return value;
 		}
 	}

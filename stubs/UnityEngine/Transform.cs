@@ -81,16 +81,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int childCount
-		{
-			get { return children.Count; }
-		}
-
-		public Transform GetChild(int index)
-		{
-			return children[index];
-		}
-
 		public void Translate(float x, float y, float z)
 		{
 			localPosition = new Vector3(localPosition.x + x, localPosition.y + y, localPosition.z + z);

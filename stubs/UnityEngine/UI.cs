@@ -11,7 +11,6 @@ namespace UnityEngine.UI
 {
 	public class Graphic : Behaviour
 	{
-		public Color color = new Color(1f, 1f, 1f, 1f);
 	}
 
 	public class Text : Graphic
