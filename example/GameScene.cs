@@ -139,10 +139,12 @@ public class GameScene
 		};
 		GameObject endPoint = Child(whale, "EndPoint", origin);
 
-		// The main camera follows the whale on x.
-		GameObject cam = Obj("Main Camera", "MainCamera", typeof(Camera), typeof(Animator), typeof(CameraScript), typeof(CameraShaker), typeof(SImpleVignette));
-		cam.transform.position = new Vector3(0, 8, -70);
-		cam.GetComponent<CameraScript>().offset = 25;
+		// The main camera's rig follows the whale on x; the camera shakes inside it.
+		GameObject rig = Obj("CameraRig", "Untagged", typeof(CameraScript));
+		rig.transform.position = new Vector3(0, 8, -70);
+		rig.GetComponent<CameraScript>().offset = 25;
+		GameObject cam = Child(rig, "Main Camera", origin, typeof(Camera), typeof(Animator), typeof(CameraShaker), typeof(SImpleVignette));
+		cam.tag = "MainCamera";
 		cam.GetComponent<SImpleVignette>().curShader = Shader.Find("Hidden/SimpleVignette");
 		Animator cinematics = Obj("CineController", "Untagged", typeof(Animator)).GetComponent<Animator>();
 
