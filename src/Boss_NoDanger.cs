@@ -54,9 +54,10 @@ public class Boss_NoDanger : Boss{
 		{
 			targetPosx = transform.position.x+1000;
 			timer=timer-Time.deltaTime;
-			// On expiry the exit plays. After 1 s the level 30 achievement is counted, with no
-			// check for the player's death. Then the meter counter paused in BossStart resumes and
-			// the boss is removed.
+			// On expiry the exit plays. After 1 s, outside boss attack mode, the boss music fades
+			// out, the boss flags clear and, on a boss level, its boss objective (the level's third)
+			// is counted, with no check for the player's death. Then the meter counter paused in
+			// BossStart resumes and the boss is removed.
 			if( timer <= 0) 
 			{
 				if(obstclMngrScript.bossAttack){
@@ -67,15 +68,22 @@ public class Boss_NoDanger : Boss{
 				yield return new WaitForSeconds(1);
 				obstacleMngr=GameObject.FindWithTag("om");
 				obstclMngrScript=obstacleMngr.GetComponent<ObstacleManagerV2>();
-					if(AchievementManagerV2.Instance.level == 30 && !AchievementManagerV2.Instance.achievementList[89].unlocked)
+				if(!obstclMngrScript.bossAttack)
+				{
+					GameManager.Instance.StartCoroutine("BossFadeOut");
+					obstclMngrScript.bossSpawned = false;
+					obstclMngrScript.bossObstacles = false;
+				}
+				int bossObjective = AchievementManagerV2.Instance.level*3-1;
+					if(!obstclMngrScript.bossAttack && obstclMngrScript.bossLevel && !AchievementManagerV2.Instance.achievementList[bossObjective].unlocked)
 					{
-						AchievementManagerV2.Instance.achievementList[89].completion++;
+						AchievementManagerV2.Instance.achievementList[bossObjective].completion++;
 
-							if(AchievementManagerV2.Instance.achievementList[89].completion >= AchievementManagerV2.Instance.achievementList[89].goal)
+							if(AchievementManagerV2.Instance.achievementList[bossObjective].completion >= AchievementManagerV2.Instance.achievementList[bossObjective].goal)
 								{
-									AchievementManagerV2.Instance.achievementList[89].unlocked = true;
+									AchievementManagerV2.Instance.achievementList[bossObjective].unlocked = true;
 									AchievementManagerV2.Instance.CheckAchievements();
-									AchievementManagerV2.Instance.IngameObjValidation(89);
+									AchievementManagerV2.Instance.IngameObjValidation(bossObjective);
 								}
 					}
 				obstclMngrScript.StartMeterCounter();

@@ -53,9 +53,9 @@ public class BossTests
 		Assert.Null(Object.FindObjectOfType<Boss_Alien>());
 	}
 
-	// In boss attack mode on level 30 the first boss, the PirateBoss, is a Boss_NoDanger.
+	// In boss attack mode on level 30 the first boss, the PirateBoss, is a Boss_NoDanger: it hands on and counts nothing.
 	[Fact]
-	public void NoDangerBossLeavesOnTimeCountsObjective89AndHandsOn()
+	public void NoDangerBossLeavesOnTimeAndHandsOnCountingNothingInBossAttack()
 	{
 		GameScene scene = BossLevel(30, true);
 		SpawnTests.Until(() => Object.FindObjectOfType<Boss_NoDanger>() != null, 1);
@@ -67,10 +67,9 @@ public class BossTests
 		Play.Seconds(0.7f);
 		Assert.True(boss.alienController.GetBool("Exit"));
 		Assert.NotNull(Object.FindObjectOfType<Squidy>());
-		Assert.False(scene.achievements.achievementList[89].unlocked);
 		Play.Seconds(1);
 		Assert.False(boss.gameObject.activeSelf);
-		Assert.True(scene.achievements.achievementList[89].unlocked);
+		Assert.Equal(0, scene.achievements.achievementList[89].completion);
 		Assert.False(scene.obstacleManager.uiController.GetBool("StopCounter"));
 	}
 

@@ -210,23 +210,28 @@ public class RunTests
 		Assert.Contains("Social.localUser.Authenticate()", text);
 	}
 
+	// Level 5's boss, the PirateBoss, comes at once and leaves 6 s later.
 	[Fact]
-	public void MusicFadesInSwapsForBossAndFadesOutOnDeath()
+	public void MusicFadesInSwapsForTheBossAndBackAndFadesOutOnDeath()
 	{
-		GameScene s = Play.Game(Play.Save());
+		GameScene s = Play.Game(SpawnTests.Save(5));
+		s.obstacleManager.spawnObstacle = false;
+		s.obstacleManager.bossDistance = 30;
 		AudioSource music = s.gameManager.musicSource;
 		Play.Seconds(0.5f);
 		Assert.InRange(music.volume, 0.1f, 0.4f);
 		Assert.True(music.isPlaying);
 		Play.Seconds(2);
 		Assert.Equal(1, music.volume);
-		s.gameManager.StartCoroutine("BossFadeIn");
+		SpawnTests.Until(() => Object.FindObjectOfType<Boss_NoDanger>() != null, 10);
+		GameObject boss = Object.FindObjectOfType<Boss_NoDanger>().gameObject;
 		Play.Seconds(2.5f);
 		Assert.Equal(s.gameManager.bossMusic, music.clip);
 		Assert.Equal(1, music.volume);
-		s.gameManager.StartCoroutine("BossFadeOut");
+		SpawnTests.Until(() => !boss.activeSelf, 10);
 		Play.Seconds(2.5f);
 		Assert.Equal(s.gameManager.gameMusic, music.clip);
+		Assert.Equal(1, music.volume);
 		Put(s, "Untagged", true);
 		Play.Seconds(2.5f);
 		Assert.Equal(0, music.volume);

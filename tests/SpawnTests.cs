@@ -106,10 +106,11 @@ public class SpawnTests
 		Assert.True(scene.player.playerPos >= end);
 	}
 
+	// Level 15's boss, Craby, passes by on the super easy obstacles; at its end the run goes on as before.
 	[Fact]
-	public void LevelBossComesPastBossDistanceWithItsTitleAndPausesTheMeter()
+	public void LevelBossComesPastBossDistanceWithItsTitleAndCountsItsObjectiveAtItsEnd()
 	{
-		GameScene scene = BossRun(Save(5));
+		GameScene scene = BossRun(Save(15));
 		ObstacleManagerV2 om = scene.obstacleManager;
 		bool canon = false;
 		Until(() =>
@@ -121,15 +122,21 @@ public class SpawnTests
 		Play.Seconds(0.4f);
 		Boss_NoDanger boss = Object.FindObjectOfType<Boss_NoDanger>();
 		Assert.False(canon);
-		Assert.Equal("PirateBoss(Clone)", boss.name);
-		Assert.Equal(LocalizationText.GetText("pirate"), om.bossTxt.text);
+		Assert.Equal("Craby(Clone)", boss.name);
+		Assert.Equal(LocalizationText.GetText("crab"), om.bossTxt.text);
 		Assert.False(scene.gameManager.getScore);
 		Assert.True(om.uiController.GetBool("StopCounter"));
+		Assert.True(om.bossObstacles);
 		Play.Seconds(7.5f);
 		Assert.False(boss.gameObject.activeSelf);
 		Assert.True(scene.gameManager.getScore);
 		Assert.False(om.uiController.GetBool("StopCounter"));
-		Assert.Equal(0, scene.achievements.achievementList[89].completion);
+		Assert.True(scene.achievements.achievementList[44].unlocked);
+		Assert.False(om.bossSpawned);
+		Assert.False(om.bossObstacles);
+		// Pickups again, once those from before the boss are back in their pool (within 2 s).
+		Play.Seconds(2);
+		Until(() => new[] { "Bonus", "Coin", "Buoy" }.Any(tag => GameObject.FindWithTag(tag) != null), 10);
 	}
 
 	[Theory]
