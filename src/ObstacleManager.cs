@@ -317,6 +317,8 @@ public class ObstacleManager : MonoBehaviour {
 				int randomnbr = Random.Range (0, poolBoss.poolingItems.Length);
 			// The boss spawns 120 units behind the player, with y and z fixed.
 			boss = poolBoss.InstantiateAPS (bossName, new Vector3 (PlayerScript.Instance.playerPos - 120, 5, 110), Quaternion.identity);
+				// A frame for the boss's own Start, which finds what its AI uses.
+				yield return null;
 				Boss script = boss.GetComponent<Boss>();
 				// The loop waits for the boss AI to finish, so no second boss can start while one
 				// is active.

@@ -193,9 +193,11 @@ public class SpawnTests
 		om.poolObstacleH = v2.poolObstacleH;
 		om.poolCanon = v2.poolCanon;
 		om.poolPickups = v2.poolPickups;
+		// The scene's Squidy and PirateBoss, whose fights this manager starts itself.
 		om.poolBoss = new GameObject("Bosses").AddComponent<PoolingSystem>();
-		om.poolBoss.poolingItems = new[] { "Squidy", "PirateBoss" }.Select(name => new PoolingItem { prefab = new GameObject(name, typeof(Boss)) }).ToArray();
-		Array.ForEach(om.poolBoss.poolingItems, item => item.prefab.SetActive(false));
+		om.poolBoss.poolingItems = v2.poolBoss.poolingItems.Where(item => item.prefab.name == "Squidy" || item.prefab.name == "PirateBoss").Select(item => new PoolingItem { prefab = item.prefab }).ToArray();
+		om.poolBoss.poolingItems[0].prefab.GetComponent<Squidy>().autoStart = false;
+		om.poolBoss.poolingItems[1].prefab.GetComponent<Boss_NoDanger>().autoStart = false;
 		om.bossPanel = new GameObject("BossPanel");
 		om.bossPicto = new GameObject("BossPicto", typeof(Image)).GetComponent<Image>();
 		Play.Seconds(0.5f);
@@ -203,13 +205,16 @@ public class SpawnTests
 		Assert.Equal(new Vector3(250, 0, 0), first.transform.position);
 		Assert.True(From(v2.poolObstacleE, first));
 		Until(() => Object.FindObjectOfType<Boss>() != null, 10);
-		Assert.Equal("Squidy(Clone)", Object.FindObjectOfType<Boss>().name);
+		Squidy squidy = Object.FindObjectOfType<Squidy>();
 		Assert.Equal(500, om.bossPanel.transform.position.x);
-		// Back to its pool, and the whale 1500 further on, where the next boss is due.
-		Object.FindObjectOfType<Boss>().gameObject.SetActive(false);
-		scene.player.transform.position += new Vector3(1600, 0, 0);
-		Until(() => Object.FindObjectOfType<Boss>() != null, 5);
-		Assert.Equal("PirateBoss(Clone)", Object.FindObjectOfType<Boss>().name);
+		Play.Seconds(2.1f);
+		Assert.True(squidy.squidyAnimatorControler.GetBool("Start"));
+		Until(() => !squidy.gameObject.activeSelf, 70);
+		Until(() => Object.FindObjectOfType<Boss>() != null, 60);
+		Boss_NoDanger pirate = Object.FindObjectOfType<Boss_NoDanger>();
 		Assert.Equal(800, om.bossPanel.transform.position.x);
+		Play.Seconds(0.1f);
+		Assert.True(pirate.alienController.GetBool("Start"));
+		Assert.True(v2.uiController.GetBool("StopCounter"));
 	}
 }
