@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Collections;
 
 /// <summary>
 /// One level objective: it unlocks once completion reaches goal.
@@ -96,10 +97,18 @@ public class AchievementManagerV2 : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Shows the in-game "objective done" popup.
+	/// Shows the in-game "objective done" popup for 2 s; a later objective shows it anew.
 	/// </summary>
 	public void IngameObjValidation (int index)
 	{
+		StopCoroutine ("ObjectivePopup");
+		StartCoroutine ("ObjectivePopup");
+	}
+
+	IEnumerator ObjectivePopup ()
+	{
 		objectivePopup.SetBool ("Show", true);
+		yield return new WaitForSeconds (2f);
+		objectivePopup.SetBool ("Show", false);
 	}
 }

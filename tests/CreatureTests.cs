@@ -4,7 +4,7 @@ using Xunit;
 // Pelicans, their spawner, seagulls and fish: in the game scene at a saved level, or a small scene of their own.
 public class CreatureTests
 {
-	static Pelican PelicanAt(float x, float y)
+	internal static Pelican PelicanAt(float x, float y)
 	{
 		return GameObject.FindWithTag("10").GetComponent<PoolingSystem>().InstantiateAPS("SimplePelican", new Vector3(x, y, 0), Quaternion.identity).GetComponent<Pelican>();
 	}

@@ -138,20 +138,28 @@ public class RunTests
 		Assert.True(s.achievements.achievementList[57].unlocked);
 	}
 
+	// Level 9: the hat objective about 7 s in, then the pelican scared off, the third of the level.
 	[Fact]
-	public void ThirdObjectiveMovesToNextLevelSavedAndLoadedNextStart()
+	public void EachObjectiveShowsThePopupAndTheThirdMovesToNextLevelSavedAndLoadedNextStart()
 	{
-		GameScene s = Play.Game(Play.Save("Level=4\nCurrentHat=Gentleman\nA9U=True\nA10U=True"));
+		GameScene s = Play.Game(Play.Save("Level=9\nCurrentHat=Fisherman\nA24C=2\nA26U=True"));
+		Animator popup = s.achievements.objectivePopup;
 		Play.Seconds(7.2f);
-		Assert.Equal(5, s.achievements.level);
-		Assert.Equal(5, Play.Saved<int>("Level"));
-		Assert.True(s.achievements.objectivePopup.GetBool("Show"));
+		Assert.True(s.achievements.achievementList[25].unlocked);
+		Assert.True(popup.GetBool("Show"));
+		Play.Seconds(2);
+		Assert.False(popup.GetBool("Show"));
+		CreatureTests.PelicanAt(s.player.playerPos + 20, 8);
+		Play.Seconds(0.2f);
+		Assert.True(popup.GetBool("Show"));
+		Assert.Equal(10, s.achievements.level);
+		Assert.Equal(10, Play.Saved<int>("Level"));
 		Put(s, "Untagged", true);
 		Play.Seconds(1.1f);
 		s = Restart();
-		Assert.Equal(5, s.achievements.level);
-		Assert.True(s.achievements.achievementList[11].unlocked);
-		Assert.Equal(1, s.achievements.achievementList[11].completion);
+		Assert.Equal(10, s.achievements.level);
+		Assert.True(s.achievements.achievementList[24].unlocked);
+		Assert.Equal(3, s.achievements.achievementList[24].completion);
 	}
 
 	[Fact]

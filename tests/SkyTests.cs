@@ -117,7 +117,6 @@ public class SkyTests
 		}
 		Assert.Equal(rainbow, tod.rainbow.activeSelf);
 		Assert.True(s.achievements.achievementList[18].unlocked);
-		Assert.True(s.achievements.objectivePopup.GetBool("Show"));
 	}
 
 	[Fact]
