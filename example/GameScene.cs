@@ -218,6 +218,8 @@ public class GameScene
 		nav.pauseMenu = Hide(Ui(canvas, "PauseMenu"));
 		GameObject pause = Ui(canvas, "Pause", typeof(PauseNav));
 		pause.GetComponent<PauseNav>().nav = nav;
+		// At the left, a new save's default; GameManager places it for a loaded save.
+		pause.GetComponent<RectTransform>().localPosition = new Vector3(-533, -165, 0);
 		GameObject startCounter = Ui(canvas, "StartCounter");
 		Text countDown = Label(startCounter, "StartCountDown", "3", typeof(Animator));
 		GameObject bossTitle = Hide(Label(canvas, "BossTitle", "", typeof(Animator)).gameObject);

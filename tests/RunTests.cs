@@ -181,7 +181,11 @@ public class RunTests
 	[Fact]
 	public void AppPauseOpensMenuAndResumeRestores()
 	{
-		GameScene s = Play.Game(Play.Save("PauseLeft=False"));
+		// The pause button sits left on a new save, and where a loaded save says.
+		GameScene s = Play.Game();
+		Play.Seconds(1);
+		Assert.Equal(-533, s.gameManager.pause.GetComponent<RectTransform>().localPosition.x);
+		s = Play.Game(Play.Save("PauseLeft=False"));
 		Navigation nav = s.navigation;
 		Play.Seconds(1);
 		Assert.Equal(523, s.gameManager.pause.GetComponent<RectTransform>().localPosition.x);
