@@ -1,5 +1,6 @@
 // Stand-in for EZ Camera Shake's CameraShaker (the asset-store camera-shake plug-in, whose
-// CameraUtilities is in src/EZCameraShake): only ShakeOnce, which shakes the camera's local position.
+// CameraUtilities is in src/EZCameraShake and built here with it): only ShakeOnce, which shakes the
+// camera's local position, scaled by its position influence through CameraUtilities.MultiplyVectors.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -12,8 +13,8 @@ namespace EZCameraShake
 	{
 		public static CameraShaker Instance;
 
-		// Distance moved per unit of magnitude (the plug-in's default position influence).
-		const float positionInfluence = 0.15f;
+		// Distance moved per unit of magnitude on each axis (the plug-in's default position influence).
+		static readonly Vector3 positionInfluence = new Vector3(0.15f, 0.15f, 0.15f);
 		const float twoPi = 6.2831853f;
 
 		class Shake
@@ -26,9 +27,7 @@ namespace EZCameraShake
 		}
 
 		List<Shake> shakes = new List<Shake>();
-		float offsetX;
-		float offsetY;
-		float offsetZ;
+		Vector3 offset;
 
 		void Awake()
 		{
@@ -52,11 +51,8 @@ namespace EZCameraShake
 		void Update()
 		{
 			// The rest is the position less last frame's offset, so other moves of the camera are kept.
-			Vector3 pos = transform.localPosition;
-			float restX = pos.x - offsetX;
-			float restY = pos.y - offsetY;
-			float restZ = pos.z - offsetZ;
-			offsetX = offsetY = offsetZ = 0;
+			Vector3 rest = transform.localPosition - offset;
+			offset = new Vector3(0, 0, 0);
 			for (int i = shakes.Count - 1; i >= 0; i--)
 			{
 				Shake s = shakes[i];
@@ -67,13 +63,11 @@ namespace EZCameraShake
 					continue;
 				}
 				float strength = s.time < s.fadeIn ? s.time / s.fadeIn : 1 - (s.time - s.fadeIn) / s.fadeOut;
-				float amplitude = s.magnitude * strength * positionInfluence;
 				float phase = s.time * s.roughness * twoPi;
-				offsetX += amplitude * Mathf.Sin(phase);
-				offsetY += amplitude * Mathf.Sin(phase * 1.3f + 1);
-				offsetZ += amplitude * Mathf.Sin(phase * 0.7f + 2);
+				Vector3 shake = new Vector3(Mathf.Sin(phase), Mathf.Sin(phase * 1.3f + 1), Mathf.Sin(phase * 0.7f + 2)) * (s.magnitude * strength);
+				offset += CameraUtilities.MultiplyVectors(shake, positionInfluence);
 			}
-			transform.localPosition = new Vector3(restX + offsetX, restY + offsetY, restZ + offsetZ);
+			transform.localPosition = rest + offset;
 		}
 	}
 }
