@@ -780,12 +780,11 @@ public class ObstacleManagerV2 : MonoBehaviour
             }
             if (bossLevel)
             {
-                // ObstacleSpawner sets bossSpawned after SpawnBoss, so it stays true even when
-                // SpawnBoss found no matching level and cleared it.
+                // bossSpawned stays true only when SpawnBoss placed a boss.
                 if (CheckBoss() && !bossSpawned)
                 {
                     SpawnBoss();
-                    bossSpawned = true;
+                    bossSpawned = boss != null;
                 }
             }
 

@@ -139,6 +139,7 @@ public class SpawnTests
 		Until(() => new[] { "Bonus", "Coin", "Buoy" }.Any(tag => GameObject.FindWithTag(tag) != null), 10);
 	}
 
+	// Cannons are still placed once the whale is past bossDistance (60).
 	[Theory]
 	[InlineData(4, "")]
 	[InlineData(5, "A14U=True\n")]
@@ -148,8 +149,8 @@ public class SpawnTests
 		bool canon = false;
 		Until(() =>
 		{
-			canon |= Last(scene.obstacleManager)?.name == "CanonRoot(Clone)";
-			return scene.player.playerPos >= 100;
+			canon |= scene.player.playerPos > 80 && Last(scene.obstacleManager)?.name == "CanonRoot(Clone)";
+			return scene.player.playerPos >= 120;
 		}, 10);
 		Assert.True(canon);
 		Assert.Null(Object.FindObjectOfType<Boss_NoDanger>());
