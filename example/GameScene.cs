@@ -191,9 +191,9 @@ public class GameScene
 		tod.rainSource.loop = true;
 		tod.thunderSound = Clips("Thunder", 3);
 		tod.thunderPool = fxPool;
-		// Degrees of the day cycle per second of game time are about 0.15 / timeOfDaySpeed: a
-		// phase (72 degrees) in 12 s, a whole day in a minute.
-		tod.timeOfDaySpeed = 0.025f;
+		// The day cycle turns 1 / timeOfDaySpeed degrees per second of game time: a phase (72
+		// degrees) in 12 s, a whole day in a minute.
+		tod.timeOfDaySpeed = 1f / 6f;
 		tod.waterMaterial = Mat("Water");
 		tod.DeepWaterMaterial = Mat("DeepWater");
 		tod.sunMaterial = Mat("Sun");

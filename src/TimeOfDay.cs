@@ -396,10 +396,11 @@ public class TimeOfDay : MonoBehaviour
 
 	private void TOD()
 	{
-		// TOD runs every 0.11 s through InvokeRepeating, but each call advances by the last
-		// frame's deltaTime, not by 0.11. For example, deltaTime 0.02 with timeOfDaySpeed 0.01
-		// moves 2 degrees per call. A timeOfDaySpeed of zero would make this infinite.
-		timeSpeed = Time.deltaTime / timeOfDaySpeed;
+		// TOD runs every 0.11 s through InvokeRepeating and each call advances by those 0.11 s,
+		// so the sky turns 1 / timeOfDaySpeed degrees a second at any frame rate. For example,
+		// timeOfDaySpeed 0.01 moves 11 degrees per call. A timeOfDaySpeed of zero would make this
+		// infinite.
+		timeSpeed = 0.11f / timeOfDaySpeed;
 		tOD += timeSpeed;
 		// tODBlend counts segments: 72 degrees equals 1.0. Each segment subtracts its own start to
 		// get a 0..1 lerp factor. For example, tOD 100 gives 1.389, minus 1 is 0.389. tOD 250
@@ -646,18 +647,25 @@ public class TimeOfDay : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Loops only while isRaining stays true. Each strike waits 5-13 s, then spawns pooled thunder
-	/// near the player: x offset -40..39, z offset 0..249.
+	/// Loops only while isRaining stays true. Each strike waits 5-13 s, then, if it still rains,
+	/// spawns pooled thunder near the player: x offset -40..39, z offset 0..249.
 	/// </summary>
 	private IEnumerator Thunder()
 	{
 		while (isRaining)
 		{
 			yield return new WaitForSeconds(UnityEngine.Random.Range(5, 14));
+			if (!isRaining)
+			{
+				yield break;
+			}
 			thunderPool.InstantiateAPS("FXThunder", new UnityEngine.Vector3(playerTransform.position.x + UnityEngine.Random.Range(-40, 40), 0f, playerTransform.position.z + UnityEngine.Random.Range(0, 250)), Quaternion.identity);
-			// stormFlashController is assigned only when stormFlashObj was set in Start. The flash
-			// trigger depends on that object.
-			stormFlashController.SetBool("Storm", value: true);
+			// stormFlashController is assigned only when stormFlashObj was set in Start, so the
+			// flash is skipped without that object.
+			if (stormFlashController != null)
+			{
+				stormFlashController.SetBool("Storm", value: true);
+			}
 			// Picks one clip at random from the whole array. The upper bound is exclusive, so the
 			// index stays within thunderSoundLength.
 			int value = UnityEngine.Random.Range(0, thunderSoundLength);

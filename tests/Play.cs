@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Test helpers: a clean engine with its own save folder, and frames of 1/60 s.
+/// Test helpers: a clean engine with its own save folder, and frames of 1/60 s or another rate.
 /// </summary>
 public static class Play
 {
@@ -49,14 +49,14 @@ public static class Play
 	}
 
 	/// <summary>
-	/// Steps frames of 1/60 s for that many seconds of frames; an exception the game threw on the
+	/// Steps frames of 1/fps s for that many seconds of frames; an exception the game threw on the
 	/// way fails the test.
 	/// </summary>
-	public static void Seconds(float seconds)
+	public static void Seconds(float seconds, int fps = 60)
 	{
-		for (int i = 0; i < (int)(seconds * 60); i++)
+		for (int i = 0; i < (int)(seconds * fps); i++)
 		{
-			Engine.Step(1f / 60f);
+			Engine.Step(1f / fps);
 		}
 		Assert.Equal("", errors.ToString());
 	}

@@ -19,11 +19,14 @@ public class SkyTests
 		Assert.Equal(a.b, b.b, 3);
 	}
 
-	[Fact]
-	public void DayTurnsToNightWithSunMoonAndStars()
+	// The sky keeps its pace at any frame rate.
+	[Theory]
+	[InlineData(60)]
+	[InlineData(30)]
+	public void DayTurnsToNightWithSunMoonAndStars(int fps)
 	{
 		TimeOfDay tod = Play.Game(Play.Save()).timeOfDay;
-		Play.Seconds(13);
+		Play.Seconds(13, fps);
 		Assert.InRange(tod.tOD, 72f, 90f);
 		Assert.Equal(360 - tod.tOD, tod.sunRot.transform.localEulerAngles.z, 2);
 		Assert.True(tod.moon.activeSelf);
@@ -79,14 +82,21 @@ public class SkyTests
 		Assert.Equal(0f, tod.tOD);
 	}
 
-	// Seed 3 makes the next roll a 2 (rain), seed 0 does not.
+	// Seed 3 makes the next roll a 2 (rain), seed 0 does not; a scene may have no storm flash.
 	[Theory]
-	[InlineData(3, true)]
-	[InlineData(0, false)]
-	public void RollOfTwoInSevenStartsRainWithThunder(int seed, bool rains)
+	[InlineData(3, true, true)]
+	[InlineData(0, false, true)]
+	[InlineData(3, true, false)]
+	public void RollOfTwoInSevenStartsRainWithThunder(int seed, bool rains, bool flash)
 	{
-		GameScene s = Sky();
+		GameScene s = Play.Game(Play.Save());
 		TimeOfDay tod = s.timeOfDay;
+		Animator storm = tod.stormFlashObj.GetComponent<Animator>();
+		if (!flash)
+		{
+			tod.stormFlashObj = null;
+		}
+		Play.Seconds(0.2f);
 		UnityEngine.Random.InitState(seed);
 		tod.tOD = 72.5f;
 		Play.Seconds(0.2f);
@@ -95,7 +105,7 @@ public class SkyTests
 		Assert.Equal(rains, tod.rainSource.isPlaying);
 		Assert.Equal(rains, tod.rainFx.isPlaying);
 		Assert.Equal(rains, Array.IndexOf(tod.thunderSound, tod.thunderSource.lastOneShot) >= 0);
-		Assert.Equal(rains, tod.stormFlashObj.GetComponent<Animator>().GetBool("Storm"));
+		Assert.Equal(rains && flash, storm.GetBool("Storm"));
 	}
 
 	// The sky is held in one segment while the shower (30-44 s) runs out.
