@@ -164,7 +164,7 @@ public class ObstacleManager : MonoBehaviour {
 						prefabName = poolObstacleE.poolingItems [randomnbr].prefab.name;
 						lastObstacle = poolObstacleE.InstantiateAPS (prefabName, new Vector3 (lastObstPos + spawnDistance + size, 0.8f, 0), Quaternion.identity);
 					}
-					if(spawnPickup == true){
+					if(spawnPickup == true && randomVal <= 0.2f){
 						int randompickups = Random.Range (0, poolPickups.poolingItems.Length);
 						string pickupName = poolPickups.poolingItems [randompickups].prefab.name;
 						ObstacleModule com = lastObstacle.GetComponent<ObstacleModule> ();
@@ -230,7 +230,7 @@ public class ObstacleManager : MonoBehaviour {
 						prefabName = poolObstacleE.poolingItems [randomnbr].prefab.name;
 						lastObstacle = poolObstacleE.InstantiateAPS (prefabName, new Vector3 (lastObstPos + spawnDistance + size, 0.8f, 0), Quaternion.identity);
 					}
-					if(spawnPickup == true){
+					if(spawnPickup == true && randomVal <= 0.1f){
 						int randompickups = Random.Range (0, poolPickups.poolingItems.Length);
 						string pickupName = poolPickups.poolingItems [randompickups].prefab.name;
 						ObstacleModule com = lastObstacle.GetComponent<ObstacleModule> ();
@@ -251,7 +251,7 @@ public class ObstacleManager : MonoBehaviour {
 						prefabName = poolObstacleH.poolingItems [randomnbr].prefab.name;
 						lastObstacle = poolObstacleH.InstantiateAPS (prefabName,new Vector3 (lastObstPos + spawnDistance + size, 0.8f, 0), Quaternion.identity);
 					}
-					if(spawnPickup == true){
+					if(spawnPickup == true && randomVal <= 0.85f){
 						int randompickups = Random.Range (0, poolPickups.poolingItems.Length);
 						string pickupName = poolPickups.poolingItems [randompickups].prefab.name;
 						ObstacleModule com = lastObstacle.GetComponent<ObstacleModule> ();
