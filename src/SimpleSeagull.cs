@@ -48,7 +48,10 @@ public class SimpleSeagull : MonoBehaviour {
 	}
 
 	void Update () {
-		seagullTransform.Translate(speed * Time.deltaTime,0,0);
+		// A knocked-down bird's animator is off; its ragdoll falls without the flight push.
+		if (seagullController.enabled) {
+			seagullTransform.Translate(speed * Time.deltaTime,0,0);
+		}
 	}
 
 	void OnTriggerEnter(Collider other) {

@@ -82,9 +82,11 @@ public class CreatureTests
 	public void SeagullFliesAndOnHitFallsCriesAndCountsLevelObjective(int level, int index, int count)
 	{
 		GameScene scene = LevelScene.Level(level);
-		SimpleSeagull gull = scene.backGroundManager.birdsLayer.InstantiateAPS("SimpleSeagull", new Vector3(), Quaternion.identity).GetComponent<SimpleSeagull>();
+		SimpleSeagull gull = scene.backGroundManager.birdsLayer.InstantiateAPS("SimpleSeagull", new Vector3(0, 100, 0), Quaternion.identity).GetComponent<SimpleSeagull>();
 		Play.Seconds(0.5f);
 		Assert.True(gull.transform.position.x > 4);
+		gull.transform.position = scene.player.transform.position;
+		Play.Seconds(0.5f);
 		Assert.False(gull.rb.isKinematic);
 		Assert.False(gull.seagullVisual.GetComponent<Animator>().enabled);
 		Assert.Same(gull.soundClip, gull.soundSource.lastOneShot);
