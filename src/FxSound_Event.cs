@@ -13,7 +13,7 @@ public class FxSound_Event : MonoBehaviour
 		// assigned directly.
 		if (this.findpooler)
 		{
-			this.fxPool = (GameObject.FindWithTag("6").GetComponent("PoolingSystem") as PoolingSystem);
+			this.fxPool = GameObject.FindWithTag("6").GetComponent("PoolingSystem") as PoolingSystem;
 		}
 	}
 
@@ -41,7 +41,7 @@ public class FxSound_Event : MonoBehaviour
 
 	public PoolingSystem fxPool;
 
-	public FxSound_Event.BoneHook[] bonelist;
+	public BoneHook[] bonelist;
 
 	[Serializable]
 	public class BoneHook

@@ -217,7 +217,7 @@ public class Squidy : Boss {
 			// The 4 s wait lets the splashes fade before the boss returns to the pool.
 			yield return timer6;
 			KTGameCenter.SharedCenter ().SubmitAchievement (100, "Boss_02", true);
-			PoolingSystemExtensions.DestroyAPS (this.gameObject);
+			this.gameObject.DestroyAPS ();
 
 		}
 	}
