@@ -15,7 +15,7 @@ public class Fish : MonoBehaviour
 		this.currentPos = this.fishTransform.position;
 		// Both Range calls exclude their max, so the offset falls somewhere from -50 to 48. For
 		// example, bounds of -40 and 30 give -40..29. Depth is always -17.
-		this.escapePoint = new Vector3(this.currentPos.x + (float)UnityEngine.Random.Range(UnityEngine.Random.Range(-50, -30), UnityEngine.Random.Range(20, 50)), -17f, 0f);
+		this.escapePoint = new Vector3(this.currentPos.x + UnityEngine.Random.Range(UnityEngine.Random.Range(-50, -30), UnityEngine.Random.Range(20, 50)), -17f, 0f);
 		this.elapsedTime = 0f;
 		this.escape = false;
 		this.returnPos = false;

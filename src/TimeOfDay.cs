@@ -590,7 +590,7 @@ public class TimeOfDay : MonoBehaviour
 			stormFlashObj.SetActive(value: true);
 		}
 		ckeckForRain = false;
-		if ((double)randomRain == 2.0)
+		if (randomRain == 2f)
 		{
 			rainSource.Play();
 			if (!isMenu)
