@@ -246,14 +246,12 @@ public class ObstacleManagerV2 : MonoBehaviour
     /// </summary>
     int Randomize(int min, int max)
     {
-        int val = UnityEngine.Random.Range(min, max);
-        return val;
+        return UnityEngine.Random.Range(min, max);
     }
 
     float RandomizeFloat()
     {
-        float val = UnityEngine.Random.value;
-        return val;
+        return UnityEngine.Random.value;
     }
 
     /// <summary>
@@ -390,7 +388,7 @@ public class ObstacleManagerV2 : MonoBehaviour
             ObstacleModule objModule = lastObstacle.GetComponent<ObstacleModule>();
             if (objModule.pickupSpawner != null)
             {
-                GameObject pickupObj = poolPickups.InstantiateAPS(pickupName, objModule.pickupSpawner.position, Quaternion.identity);
+                poolPickups.InstantiateAPS(pickupName, objModule.pickupSpawner.position, Quaternion.identity);
                 spawnPickup = false;
                 pickupsCount = 0;
                 pickupDistance = Randomize(pickupMin,pickupMax);

@@ -164,7 +164,7 @@ public class Pelican : MonoBehaviour
     {
         if(isInWater)
         {
-            GameObject temp = poolFX.InstantiateAPS("Plouf_FX", new Vector3(pelicanTransform.position.x, pelicanTransform.position.y, pelicanTransform.position.z - 2), Quaternion.identity);
+            poolFX.InstantiateAPS("Plouf_FX", new Vector3(pelicanTransform.position.x, pelicanTransform.position.y, pelicanTransform.position.z - 2), Quaternion.identity);
         }
     }
     /// <summary>

@@ -668,8 +668,7 @@ public class TimeOfDay : MonoBehaviour
 			}
 			// Picks one clip at random from the whole array. The upper bound is exclusive, so the
 			// index stays within thunderSoundLength.
-			int value = UnityEngine.Random.Range(0, thunderSoundLength);
-			thunderSource.PlayOneShot(thunderSound[value]);
+			thunderSource.PlayOneShot(thunderSound[UnityEngine.Random.Range(0, thunderSoundLength)]);
 		}
 	}
 
