@@ -7,9 +7,9 @@ public class FishBoat_Variations : MonoBehaviour
 	{
 		// The value is 0..9, so visual1 and visual3 each show one time in ten and never together.
 		// visual2 is always hidden.
-		int num = UnityEngine.Random.Range(0, 10);
+		int roll = UnityEngine.Random.Range(0, 10);
 		this.visual2.SetActive(false);
-		if (num == 0)
+		if (roll == 0)
 		{
 			this.visual1.SetActive(true);
 		}
@@ -17,7 +17,7 @@ public class FishBoat_Variations : MonoBehaviour
 		{
 			this.visual1.SetActive(false);
 		}
-		if (num == 3)
+		if (roll == 3)
 		{
 			this.visual3.SetActive(true);
 			return;

@@ -60,7 +60,7 @@ public class Pelican : MonoBehaviour
 
             checkScared = false;
             rootTransform.localPosition = new Vector3(0, 0, 0);
-            player = player = GameObject.FindWithTag("1");
+            player = GameObject.FindWithTag("1");
             playerTransform = player.GetComponent<Transform>();
             hasJumped = false;
             fly = false;

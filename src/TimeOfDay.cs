@@ -217,12 +217,12 @@ public class TimeOfDay : MonoBehaviour
 		// degrees.
 		if (ES2.Exists("savefile.txt?tag=tod"))
 		{
-			float num = ES2.Load<float>("savefile.txt?tag=tod");
+			float savedTod = ES2.Load<float>("savefile.txt?tag=tod");
 			// Each branch snaps tOD to the start of the saved segment, so progress inside a
 			// segment is not restored. The bounds are strict, so only values strictly inside a
 			// segment are matched. The first branch also catches any value below 72, including
 			// negatives.
-			if (num < 72f)
+			if (savedTod < 72f)
 			{
 				tOD = 0f;
 				RenderSettings.fogColor = timeOfDay[1];
@@ -253,7 +253,7 @@ public class TimeOfDay : MonoBehaviour
 					titleMaterial.SetColor(bottomColorID, titleTopColor[1]);
 				}
 			}
-			if (num > 72f && num < 144f)
+			if (savedTod > 72f && savedTod < 144f)
 			{
 				tOD = 72f;
 				RenderSettings.fogColor = timeOfDay[2];
@@ -289,7 +289,7 @@ public class TimeOfDay : MonoBehaviour
 			// Between 144 and 216 the TOD loop sets no colours, so this branch sets the same
 			// index-2 colours as the previous one. Only the sun angle, the squid rim and the
 			// window colour differ.
-			if (num > 144f && num < 216f)
+			if (savedTod > 144f && savedTod < 216f)
 			{
 				tOD = 144f;
 				RenderSettings.fogColor = timeOfDay[2];
@@ -322,7 +322,7 @@ public class TimeOfDay : MonoBehaviour
 					titleMaterial.SetColor(bottomColorID, titleTopColor[2]);
 				}
 			}
-			if (num > 216f && num < 288f)
+			if (savedTod > 216f && savedTod < 288f)
 			{
 				tOD = 216f;
 				RenderSettings.fogColor = timeOfDay[2];
@@ -354,7 +354,7 @@ public class TimeOfDay : MonoBehaviour
 					titleMaterial.SetColor(bottomColorID, titleTopColor[3]);
 				}
 			}
-			if (num > 288f && num < 360f)
+			if (savedTod > 288f && savedTod < 360f)
 			{
 				tOD = 288f;
 				RenderSettings.fogColor = timeOfDay[0];
