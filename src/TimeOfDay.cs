@@ -265,7 +265,7 @@ public class TimeOfDay : MonoBehaviour
 				sunShaftMaterial.SetColor(colorID, sunShaftColor[2]);
 				moonShaftMaterial.SetColor(colorID, moonShaftColor[0]);
 				squidy.SetColor(rimColorID, squidRim[2]);
-				stars.SetActive(value: true);
+				stars.SetActive(true);
 				starsMaterial.SetFloat(alphaColorID, 0.65f);
 				todColor = rocksTOD[2];
 				rocksMaterial.SetColor(todColorID, todColor);
@@ -301,7 +301,7 @@ public class TimeOfDay : MonoBehaviour
 				sunShaftMaterial.SetColor(colorID, sunShaftColor[2]);
 				moonShaftMaterial.SetColor(colorID, moonShaftColor[0]);
 				squidy.SetColor(rimColorID, squidRim[2]);
-				stars.SetActive(value: true);
+				stars.SetActive(true);
 				starsMaterial.SetFloat(alphaColorID, 0.65f);
 				todColor = rocksTOD[2];
 				rocksMaterial.SetColor(todColorID, todColor);
@@ -363,7 +363,7 @@ public class TimeOfDay : MonoBehaviour
 				waterMaterial.SetColor(rimColorID, rimColor[0]);
 				waterMaterial.SetColor(bottomColorID, waterbottomColor[0]);
 				DeepWaterMaterial.SetColor(topColorID, deepWaterColor[0]);
-				stars.SetActive(value: false);
+				stars.SetActive(false);
 				squidy.SetColor(rimColorID, squidRim[0]);
 				squidy.SetColor(todColorID, squidColor[0]);
 				todColor = rocksTOD[0];
@@ -458,7 +458,7 @@ public class TimeOfDay : MonoBehaviour
 				StartCoroutine(Rain());
 				ckeckForRain = false;
 			}
-			moon.SetActive(value: true);
+			moon.SetActive(true);
 			RenderSettings.fogColor = UnityEngine.Color.Lerp(timeOfDay[1], timeOfDay[2], tODBlend - 1f);
 			cameraComp.backgroundColor = RenderSettings.fogColor;
 			waterMaterial.SetColor(topColorID, UnityEngine.Color.Lerp(waterColor[1], waterColor[2], tODBlend - 1f));
@@ -468,7 +468,7 @@ public class TimeOfDay : MonoBehaviour
 			sunShaftMaterial.SetColor(colorID, UnityEngine.Color.Lerp(sunShaftColor[1], sunShaftColor[2], tODBlend - 1f));
 			squidy.SetColor(rimColorID, UnityEngine.Color.Lerp(squidRim[1], squidRim[2], tODBlend - 1f));
 			moonShaftMaterial.SetColor(colorID, UnityEngine.Color.Lerp(moonShaftColor[1], moonShaftColor[0], tODBlend - 1f));
-			stars.SetActive(value: true);
+			stars.SetActive(true);
 			// Star alpha ramps from 0 to 0.65 across this segment. It falls back to 0 across
 			// 216-288, and the stars object is then disabled from 288.
 			starsMaterial.SetFloat(alphaColorID, Mathf.Lerp(0f, 0.65f, tODBlend - 1f));
@@ -542,14 +542,14 @@ public class TimeOfDay : MonoBehaviour
 		if (tOD > 288f && tOD < 360f)
 		{
 			startShootingStars = true;
-			moon.SetActive(value: false);
+			moon.SetActive(false);
 			RenderSettings.fogColor = UnityEngine.Color.Lerp(timeOfDay[3], timeOfDay[0], tODBlend - 4f);
 			cameraComp.backgroundColor = RenderSettings.fogColor;
 			waterMaterial.SetColor(topColorID, UnityEngine.Color.Lerp(waterColor[3], waterColor[0], tODBlend - 4f));
 			waterMaterial.SetColor(rimColorID, UnityEngine.Color.Lerp(rimColor[3], rimColor[0], tODBlend - 4f));
 			waterMaterial.SetColor(bottomColorID, UnityEngine.Color.Lerp(waterbottomColor[3], waterbottomColor[0], tODBlend - 4f));
 			DeepWaterMaterial.SetColor(topColorID, UnityEngine.Color.Lerp(deepWaterColor[3], deepWaterColor[0], tODBlend - 4f));
-			stars.SetActive(value: false);
+			stars.SetActive(false);
 			squidy.SetColor(rimColorID, UnityEngine.Color.Lerp(squidRim[3], squidRim[0], tODBlend - 4f));
 			squidy.SetColor(todColorID, UnityEngine.Color.Lerp(squidColor[3], squidColor[0], tODBlend - 4f));
 			todColor = UnityEngine.Color.Lerp(rocksTOD[3], rocksTOD[0], tODBlend - 4f);
@@ -587,7 +587,7 @@ public class TimeOfDay : MonoBehaviour
 		if (stormFlashObj != null)
 		{
 			// The flash object is enabled before the roll, whether or not it rains.
-			stormFlashObj.SetActive(value: true);
+			stormFlashObj.SetActive(true);
 		}
 		ckeckForRain = false;
 		if (randomRain == 2f)
@@ -607,7 +607,7 @@ public class TimeOfDay : MonoBehaviour
 			rainFx.Stop();
 			if (stormFlashObj != null)
 			{
-				stormFlashObj.SetActive(value: false);
+				stormFlashObj.SetActive(false);
 			}
 			isRaining = false;
 			// Once a shower finishes, rolling is allowed again straight away. CheckRain below also
@@ -619,7 +619,7 @@ public class TimeOfDay : MonoBehaviour
 			if (!isMenu && ((tOD > 0f && tOD < 72f) || (tOD > 288f && tOD < 360f)))
 			{
 				rainbow.transform.position = new UnityEngine.Vector3(PlayerScript.Instance.playerPos + 1200f, 0f, -109f);
-				rainbow.SetActive(value: true);
+				rainbow.SetActive(true);
 			}
 			// Achievement 18 counts finished showers in level 7. Each completed shower adds one,
 			// however long it lasted.
@@ -664,7 +664,7 @@ public class TimeOfDay : MonoBehaviour
 			// flash is skipped without that object.
 			if (stormFlashController != null)
 			{
-				stormFlashController.SetBool("Storm", value: true);
+				stormFlashController.SetBool("Storm", true);
 			}
 			// Picks one clip at random from the whole array. The upper bound is exclusive, so the
 			// index stays within thunderSoundLength.
@@ -677,12 +677,12 @@ public class TimeOfDay : MonoBehaviour
 		// Shows the shooting star at once, and again after a random 3-6 s wait.
 		if (shootingStar != null)
 		{
-			shootingStar.SetActive(value: true);
+			shootingStar.SetActive(true);
 		}
 		yield return new WaitForSeconds(UnityEngine.Random.Range(3, 7));
 		if (shootingStar != null)
 		{
-			shootingStar.SetActive(value: true);
+			shootingStar.SetActive(true);
 		}
 	}
 
